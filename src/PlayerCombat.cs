@@ -217,6 +217,8 @@ public class PlayerCombat : MonoBehaviour
                 slot.Clear();
                 Debug.Log("Utility item removed from inventory.");
             }
+
+            FindAnyObjectByType<HUDScript>()?.UpdateInventory();
     }
 
     public void IncreaseMeeleDamage(int amount) {

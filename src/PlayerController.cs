@@ -68,9 +68,9 @@ public class PlayerController : MonoBehaviour
 
         // Animation parameters
         bool isWalking = moveInput.magnitude > 0.1f;
-        // Exact float comparison against runSpeed; sprint sets currentSpeed to walkSpeed * 2, so
-        // Running is only true when runSpeed happens to equal that product.
-        bool isRunning = isWalking && currentSpeed == runSpeed;
+        // Sprint sets currentSpeed above walkSpeed (walkSpeed * 2), whatever BuySpeed has raised
+        // walkSpeed to.
+        bool isRunning = isWalking && currentSpeed > walkSpeed;
 
         playerAnimator.SetBool("Walking", isWalking);
         playerAnimator.SetBool("Running", isRunning);
@@ -173,6 +173,7 @@ public class PlayerController : MonoBehaviour
     public void IncreaseSpeed(float amount)
     {
         walkSpeed += amount;
+        currentSpeed += amount;
     }
 
     }
