@@ -28,7 +28,7 @@ public static class Commands
         "press KEY       hold a key: w a s d, leftShift (sprint), space (dash), leftCtrl (crouch), 1 2 (weapons),\n" +
         "                3 4 (utility items), escape (menu), e (interact), leftButton (shoot)\n" +
         "release KEY     let it go\n" +
-        "tap KEY         press, one frame, release\n" +
+        "tap KEY         press, one frame, release, one frame\n" +
         "mouse X Y       move the pointer, in pixels of a 1920x1080 screen (960 540 is the player)\n" +
         "click BUTTON    click an active button by name\n" +
         "wait SECONDS    let the game run\n" +
@@ -56,6 +56,7 @@ public static class Commands
                     Host.Press(words[1]);
                     Host.RunFrames(1);
                     Host.Release(words[1]);
+                    Host.RunFrames(1);
                     break;
                 case "mouse":
                     Host.MovePointer(Number(words[1]), Number(words[2]));
