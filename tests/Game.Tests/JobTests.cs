@@ -101,6 +101,9 @@ public class JobTests
         Get<Inventory>("Player").TryAddWeapon(NewWeapon());
         OpenChest();
         Assert.Equal("chestClosed", Sprite("WeaponChest"));
+        Get<Inventory>("Player").weaponSlot2.Clear();
+        Run("tap e");
+        Assert.Equal("chestOpened", Sprite("WeaponChest"));
     }
 
     [Fact]
@@ -258,6 +261,8 @@ public class JobTests
         Run("click CloseShop", "press d", "wait 0.1");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(5.25f, Get<Rigidbody2D>("Player").linearVelocity.x, 3);
+        Run("press leftShift", "wait 0.1");
+        Assert.True(Get<Animator>("Player").GetBool("Running"));
     }
 
     [Fact]

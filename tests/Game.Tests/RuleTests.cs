@@ -54,7 +54,7 @@ public class RuleTests
             Assert.All(traits, t => Assert.True(t.IsAllowedFor(rarity)));
         }
 
-        Host.Set(Generator, "rarityWeights", new[] { new RarityWeight(WeaponRarity.COMMON, 0), new RarityWeight(WeaponRarity.RARE, 3) });
+        Host.Set(Generator, "rarityWeights", new[] { new RarityWeight(WeaponRarity.COMMON, 0), new RarityWeight(WeaponRarity.UNCOMMON, -5), new RarityWeight(WeaponRarity.RARE, 3) });
         Assert.All(Enumerable.Range(0, 20), _ => Assert.Equal(WeaponRarity.RARE, Generator.GenerateRandom().rarity));
         Host.Set(Generator, "rarityWeights", new[] { new RarityWeight(WeaponRarity.RARE, 0) });
         Assert.Equal(WeaponRarity.COMMON, Generator.GenerateRandom().rarity);
