@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
 
         internal override bool Touches(Vector2 center, float radius)
         {
@@ -142,7 +142,6 @@ namespace UnityEngine
             Console.WriteLine("[sound] " + clip?.name + (loop ? " (loop)" : ""));
         }
 
-        public void Stop() => playing = false;
         public void PlayOneShot(AudioClip oneShot) => Console.WriteLine("[sound] " + oneShot.name);
     }
 }

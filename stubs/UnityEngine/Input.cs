@@ -8,7 +8,6 @@ namespace UnityEngine.InputSystem
     {
         Value,
         Button,
-        PassThrough,
     }
 
     public class InputActionMap
