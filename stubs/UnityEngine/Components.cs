@@ -13,15 +13,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get
-            {
-                foreach (GameObject go in Engine.Live())
-                {
-                    Camera camera = go.GetComponent<Camera>();
-                    if (camera != null && camera.enabled && go.activeInHierarchy && go.CompareTag("MainCamera")) return camera;
-                }
-                return null;
-            }
+            get => Engine.ActiveObjects().Where(go => go.CompareTag("MainCamera")).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -104,7 +96,7 @@ namespace UnityEngine
     {
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, LayerMask layerMask)
         {
-            return Engine.Live().Where(go => go.activeInHierarchy && (layerMask.value & (1 << go.layer)) != 0)
+            return Engine.ActiveObjects().Where(go => (layerMask.value & (1 << go.layer)) != 0)
                 .SelectMany(go => go.components.OfType<Collider2D>())
                 .Where(c => c.enabled && c.Touches(point, radius)).ToArray();
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -107,12 +108,7 @@ namespace UnityEngine
 
         public static T FindAnyObjectByType<T>() where T : Object
         {
-            foreach (GameObject go in Engine.Live())
-            {
-                T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
-                if (found != null) return found;
-            }
-            return null;
+            return Engine.ActiveObjects().Select(go => go.GetComponent<T>()).FirstOrDefault(found => found != null);
         }
     }
 
@@ -208,11 +204,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.Live())
-            {
-                if (go.activeInHierarchy && go.CompareTag(tag)) return go;
-            }
-            return null;
+            return Engine.ActiveObjects().FirstOrDefault(go => go.CompareTag(tag));
         }
     }
 
