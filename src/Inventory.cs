@@ -76,8 +76,8 @@ public class Inventory : MonoBehaviour
         InventorySlot targetSlot = null;
 
         // Stacks only onto a slot holding the very same asset, not merely an item with the same
-        // name.
-        if (!utilitySlot1.IsEmpty && utilitySlot1.item == item)
+        // name, and passes over a slot whose stack is already full.
+        if (!utilitySlot1.IsEmpty && utilitySlot1.item == item && !utilitySlot1.IsFull)
         {
             targetSlot = utilitySlot1;
         }

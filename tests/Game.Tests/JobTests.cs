@@ -85,6 +85,14 @@ public class JobTests
         Run("press s", "wait 0.6", "release s", "wait 0.05");
         Assert.NotNull(Find("ItemPickup"));
         Assert.Same(other, Get<Inventory>("Player").utilitySlot2.item);
+
+        // With the first stack full, the pickup stacks onto the second one.
+        Level();
+        var potion = (ItemData)Read(Get<ItemPickkup>("ItemPickup"), "item");
+        for (int i = 0; i < 4; i++) Get<Inventory>("Player").TryAddUtility(potion);
+        Run("press s", "wait 0.6", "release s", "wait 0.05");
+        Assert.Null(Find("ItemPickup"));
+        Assert.Equal(2, Get<Inventory>("Player").utilitySlot2.amount);
     }
 
     [Fact]
