@@ -28,6 +28,10 @@ public class PlayerController : MonoBehaviour
     Vector2 moveInput;
     float currentSpeed;
 
+    // The handlers that OnEnable adds, kept so that OnDisable removes the same delegates.
+    System.Action<InputAction.CallbackContext> onSprint, onSprintCanceled, onDash, onCrouch, onCrouchCanceled, onAttack,
+        onAttackCanceled, onWeapon1, onWeapon2, onUtility1, onUtility2, onMenu, onInteract;
+
     [SerializeField]
     MenuScript menuScript;
 
@@ -100,24 +104,24 @@ public class PlayerController : MonoBehaviour
         controls.Player.Enable();
         // Sprint speed is derived from walkSpeed at press time, e.g. walkSpeed 5 gives 10;
         // runSpeed is not read here.
-        controls.Player.Sprint.performed += ctx => currentSpeed = walkSpeed * 2f;
-        controls.Player.Sprint.canceled += ctx => currentSpeed = walkSpeed;
+        controls.Player.Sprint.performed += onSprint = ctx => currentSpeed = walkSpeed * 2f;
+        controls.Player.Sprint.canceled += onSprintCanceled = ctx => currentSpeed = walkSpeed;
         // Dash uses the last moveInput captured in FixedUpdate, not a fresh read.
-        controls.Player.Dash.performed += ctx => movement.Dash(moveInput);
-        controls.Player.Crouch.started += ctx => movement.Crouching();
-        controls.Player.Crouch.canceled += ctx => movement.ResetCrouch();
+        controls.Player.Dash.performed += onDash = ctx => movement.Dash(moveInput);
+        controls.Player.Crouch.started += onCrouch = ctx => movement.Crouching();
+        controls.Player.Crouch.canceled += onCrouchCanceled = ctx => movement.ResetCrouch();
 
-        controls.Player.Attack.started += ctx => combat.StartAttack();
-        controls.Player.Attack.canceled += ctx => combat.StopAttack();
-        controls.Player.Weapon1.performed += ctx => combat.SwitchWeapon1();
-        controls.Player.Weapon2.performed += ctx => combat.SwitchWeapon2();
-        controls.Player.Utility1.performed += ctx => combat.UseUtility1();
-        controls.Player.Utility2.performed += ctx => combat.UseUtility2();
+        controls.Player.Attack.started += onAttack = ctx => combat.StartAttack();
+        controls.Player.Attack.canceled += onAttackCanceled = ctx => combat.StopAttack();
+        controls.Player.Weapon1.performed += onWeapon1 = ctx => combat.SwitchWeapon1();
+        controls.Player.Weapon2.performed += onWeapon2 = ctx => combat.SwitchWeapon2();
+        controls.Player.Utility1.performed += onUtility1 = ctx => combat.UseUtility1();
+        controls.Player.Utility2.performed += onUtility2 = ctx => combat.UseUtility2();
 
-        controls.Player.Menu.performed += ctx => menuScript.ToggleMenu();
+        controls.Player.Menu.performed += onMenu = ctx => menuScript.ToggleMenu();
 
         // Interact does nothing when no interactable is registered.
-        controls.Player.Interact.performed += ctx =>
+        controls.Player.Interact.performed += onInteract = ctx =>
         {
             Debug.Log("Interact pressed");
             Debug.Log("Current interactable: " + currentInteractable);
@@ -127,21 +131,21 @@ public class PlayerController : MonoBehaviour
 
     void OnDisable()
     {
-        controls.Player.Sprint.performed -= ctx => currentSpeed = walkSpeed * 2f;
-        controls.Player.Sprint.canceled -= ctx => currentSpeed = walkSpeed;
-        controls.Player.Dash.performed -= ctx => movement.Dash(moveInput);
-        controls.Player.Crouch.started -= ctx => movement.Crouching();
-        controls.Player.Crouch.canceled -= ctx => movement.ResetCrouch();
+        controls.Player.Sprint.performed -= onSprint;
+        controls.Player.Sprint.canceled -= onSprintCanceled;
+        controls.Player.Dash.performed -= onDash;
+        controls.Player.Crouch.started -= onCrouch;
+        controls.Player.Crouch.canceled -= onCrouchCanceled;
 
-        controls.Player.Attack.started -= ctx => combat.StartAttack();
-        controls.Player.Attack.canceled -= ctx => combat.StopAttack();
-        controls.Player.Weapon1.performed -= ctx => combat.SwitchWeapon1();
-        controls.Player.Weapon2.performed -= ctx => combat.SwitchWeapon2();
-        controls.Player.Utility1.performed -= ctx => combat.UseUtility1();
-        controls.Player.Utility2.performed -= ctx => combat.UseUtility2();
+        controls.Player.Attack.started -= onAttack;
+        controls.Player.Attack.canceled -= onAttackCanceled;
+        controls.Player.Weapon1.performed -= onWeapon1;
+        controls.Player.Weapon2.performed -= onWeapon2;
+        controls.Player.Utility1.performed -= onUtility1;
+        controls.Player.Utility2.performed -= onUtility2;
 
-        controls.Player.Menu.performed -= ctx => menuScript.ToggleMenu();
-        controls.Player.Interact.performed -= ctx => currentInteractable?.Interact();
+        controls.Player.Menu.performed -= onMenu;
+        controls.Player.Interact.performed -= onInteract;
         controls.Player.Disable();
     }
 

@@ -233,6 +233,12 @@ public class JobTests
         Assert.True(Find("HUD").activeSelf);
         Assert.True(Get<PlayerMovement>("Player").canMove);
         Assert.Equal(1f, Get<AudioSource>("MusicManager").volume);
+
+        // Turned off and on again, the player still toggles the menu once a press.
+        Player.SetActive(false);
+        Player.SetActive(true);
+        Run("tap escape");
+        Assert.True(Find("MenuRoot").activeSelf);
     }
 
     [Fact]
