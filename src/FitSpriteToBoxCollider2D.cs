@@ -27,8 +27,8 @@ public class FitSpriteToBoxCollider2D : MonoBehaviour
 
         if (sr.sprite == null) return;
 
-        // Desired size from collider
-        Vector2 targetSize = col.size;
+        // Desired size from collider: its size as the current scale shows it
+        Vector2 targetSize = new Vector2(col.size.x * transform.localScale.x, col.size.y * transform.localScale.y);
 
         // Original sprite size in world units
         Vector2 spriteSize = sr.sprite.bounds.size;
@@ -61,5 +61,8 @@ public class FitSpriteToBoxCollider2D : MonoBehaviour
                 transform.localScale.z
             );
         }
+
+        // The new scale scales the collider too, so its size is set back to the same target.
+        col.size = new Vector2(targetSize.x / transform.localScale.x, targetSize.y / transform.localScale.y);
     }
 }

@@ -359,6 +359,10 @@ public class JobTests
         // A 0.32-unit sprite in a 2 by 1 box.
         Assert.Equal(6.25f, crate.transform.localScale.x, 3);
         Assert.Equal(3.125f, crate.transform.localScale.y, 3);
+        // The collider scales with the transform, and its box in the world stays 2 by 1.
+        Vector2 box = crate.GetComponent<BoxCollider2D>().size;
+        Assert.Equal(2f, box.x * crate.transform.localScale.x, 3);
+        Assert.Equal(1f, box.y * crate.transform.localScale.y, 3);
         Host.Set(crate.GetComponent<FitSpriteToBoxCollider2D>(), "keepAspectRatio", true);
         GameObject copy = UnityEngine.Object.Instantiate(crate, Vector3.zero, Quaternion.identity);
         Assert.Equal(3.125f, copy.transform.localScale.x, 3);
