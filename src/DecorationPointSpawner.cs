@@ -112,7 +112,9 @@ public class DecorationPointSpawner : MonoBehaviour
 
             if (child.name.StartsWith("GeneratedDecoration_"))
             {
-                Destroy(child.gameObject);
+                // Destroy does nothing in edit mode, where the context menu may call this.
+                if (Application.isPlaying) Destroy(child.gameObject);
+                else DestroyImmediate(child.gameObject);
             }
         }
     }

@@ -100,6 +100,12 @@ namespace UnityEngine
             if (obj is GameObject go) Engine.destroys.Add((go, Engine.now + delay));
         }
 
+        /// <summary>Removes the object and its children at once.</summary>
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj is GameObject go) Engine.DestroyNow(go);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;

@@ -31,6 +31,8 @@ namespace UnityEngine
     public static class Application
     {
         internal static bool quitRequested;
+        /// <summary>The host always plays the game; it has no edit mode.</summary>
+        public static bool isPlaying => true;
         public static void Quit() => quitRequested = true;
     }
 
