@@ -105,7 +105,6 @@ public class PlayerHealth : MonoBehaviour, IDamageable
             AudioManager.Instance?.PlayPlayerDeath();
 
             Debug.Log("Dead");
-            SceneManager.LoadScene("GameOver");
             isDead = true;
             SceneTransitionManager.Instance.LoadSceneWithFade("GameOver");
         }

@@ -196,8 +196,8 @@ public class JobTests
         Assert.Equal("8/10", Text("HUDHealth"));
         Run("wait 1");
         Teleport(20f, 4f);
+        Run("wait 1.5");
         Assert.Equal("GameOver", Scene);
-        Run("wait 0.5");
         Assert.InRange(Get<Image>("FadePanel").color.a, 0.1f, 0.9f);
     }
 
