@@ -14,8 +14,9 @@ public class Inventory : MonoBehaviour
     public InventorySlot utilitySlot2 = new InventorySlot();
     private bool isWeaponFull = false;
     private bool isUtilityFull = false;
-    public bool IsWeaponFull => isWeaponFull;
-    public bool IsUtilityFull => isUtilityFull;
+    // A refusal counts only while both slots are still taken, so a cleared slot ends it.
+    public bool IsWeaponFull => isWeaponFull && !weaponSlot1.IsEmpty && !weaponSlot2.IsEmpty;
+    public bool IsUtilityFull => isUtilityFull && !utilitySlot1.IsEmpty && !utilitySlot2.IsEmpty;
     private HUDScript hudScript;
 
     void Start()
