@@ -42,8 +42,8 @@ public class PlayerMovement : MonoBehaviour
         // While dashing, the dash velocity is left alone so walking input cannot override it.
         if(isDashing) { return; }
         // Crouching halves the speed, e.g. 10 becomes 5.
-        float v = isCrouching ? 0.5f : 1f;
-        rigidbody.linearVelocity = moveInput.normalized * currentSpeed * v;
+        float crouchFactor = isCrouching ? 0.5f : 1f;
+        rigidbody.linearVelocity = moveInput.normalized * currentSpeed * crouchFactor;
 
         if (moveInput.magnitude > 0.1f)
         {
