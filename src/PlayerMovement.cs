@@ -41,8 +41,8 @@ public class PlayerMovement : MonoBehaviour
 
         // While dashing, the dash velocity is left alone so walking input cannot override it.
         if(isDashing) { return; }
-        // Crouching halves the speed, e.g. 10 becomes 5.
-        float crouchFactor = isCrouching ? 0.5f : 1f;
+        // Crouching scales the speed by crouchSpeed, e.g. 0.5 makes 10 into 5.
+        float crouchFactor = isCrouching ? crouchSpeed : 1f;
         rigidbody.linearVelocity = moveInput.normalized * currentSpeed * crouchFactor;
 
         if (moveInput.magnitude > 0.1f)
