@@ -158,8 +158,6 @@ public class PlayerController : MonoBehaviour
         Vector3 mousePos = camera.ScreenToWorldPoint(new Vector3(lookAtMouse.x, lookAtMouse.y, -camera.transform.position.z));
         Vector2 lookDir = mousePos - transform.position;
 
-        float angle = Mathf.Atan2(lookDir.y, lookDir.x);
-
         // A cursor exactly above or below the player (x = 0) counts as left and flips the sprite.
         if (lookDir.x > 0)
         {
