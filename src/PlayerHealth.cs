@@ -15,7 +15,7 @@ public class PlayerHealth : MonoBehaviour, IDamageable
     /// After a hit, further damage is ignored for this many seconds.
     /// </summary>
     float damageCooldown = 1f;
-    float canTakeDamage;
+    float nextDamageTime;
     bool isInvulnerable;
     bool isDead;
 
@@ -82,16 +82,16 @@ public class PlayerHealth : MonoBehaviour, IDamageable
             return;
         }
 
-        // canTakeDamage holds the time until which hits are blocked, e.g. a hit at 4.2 s blocks
+        // nextDamageTime holds the time until which hits are blocked, e.g. a hit at 4.2 s blocks
         // until 5.2 s.
-        if (Time.time > canTakeDamage)
+        if (Time.time > nextDamageTime)
         {
             health -= damageAmount;
 
             AudioManager.Instance?.PlayPlayerHit();
 
             OnHealthChanged?.Invoke();
-            canTakeDamage = Time.time + damageCooldown;
+            nextDamageTime = Time.time + damageCooldown;
         }
         else
         {
